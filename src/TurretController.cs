@@ -63,6 +63,7 @@ public class TurretController : HealthManager
             StopAllCoroutines();
             yield return null;
         }
+        can_shoot = false;
         // The animator is frozen so its sweep no longer moves the barrel while the barrel tracks
         // the player.
         anim.speed = 0;
@@ -74,8 +75,9 @@ public class TurretController : HealthManager
         enemy_controller_script.target = new Vector3(_position.x + UnityEngine.Random.Range(-0.5f, 0.5f), _position.y + UnityEngine.Random.Range(0.5f, 0.5f), _position.z + UnityEngine.Random.Range(-0.5f, 0.5f));
         gun_rotate.enabled = true;
         yield return new WaitForSeconds(fireRate);
-        // eulerAngles.y is reported from 0 to 360, so a yaw of 30 passes and a yaw of 300 fails.
-        if ((barrel.transform.rotation.eulerAngles.y > min_limit) && (barrel.transform.rotation.eulerAngles.y < max_limit))
+        // eulerAngles.y is reported from 0 to 360; it is read as -180 to 180, so a yaw of 330 is -30.
+        float yaw = (barrel.transform.rotation.eulerAngles.y + 180) % 360 - 180;
+        if ((yaw > min_limit) && (yaw < max_limit))
         {
             barrel.transform.LookAt(player.transform);
             chasing = true;

@@ -56,6 +56,25 @@ public class JobTests
     }
 
     [Fact]
+    public void TurretKeepsChasingLeftOfBarrelAndFiresOncePerFireRate()
+    {
+        Start(new Vector3(-5, 0, 8.66f));
+        turret.enemy_bullet.GetComponent<enemy_bullet_mover>().speed = 0;
+        level.Run(2.75f);
+        Assert.Equal(6, Level.Count("enemy_bullet"));
+    }
+
+    [Fact]
+    public void TurretGuardsAgainTwoSecondsAfterPlayerLeavesArc()
+    {
+        Start(new Vector3(10, 0, 0));
+        level.Run(3);
+        Assert.False(turret.anim.enabled);
+        level.Run(Level.frame);
+        Assert.True(turret.anim.enabled);
+    }
+
+    [Fact]
     public void TurretFlashesForHalfASecondLosesIntPartOfDamageAndDiesOnlyBelowZero()
     {
         Hit(turret, 250.9f);
