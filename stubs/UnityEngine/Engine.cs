@@ -212,7 +212,7 @@ public static class Host
     {
         if (first) routines.Add(r);
         if (!r.body.MoveNext() || r.stopped) routines.Remove(r);
-        r.at = Time.time + (r.body.Current is WaitForSeconds w ? w.seconds : 0);
+        else r.at = Time.time + (r.body.Current is WaitForSeconds w ? w.seconds : 0);
     }
 
     // Calls a method of any access by name; false when there is none.
