@@ -69,10 +69,10 @@ public class TurretController : HealthManager
         anim.speed = 0;
         anim.enabled = false;
         int rand = UnityEngine.Random.Range(0, fire_pos.Length);
-        var obj = Instantiate(enemy_bullet, fire_pos[rand].position, Quaternion.identity) as GameObject;
-        var enemy_controller_script = obj.GetComponent<enemy_bullet_mover>();
+        var obj = Instantiate(enemy_bullet, fire_pos[rand].position, Quaternion.identity);
+        var bullet_mover = obj.GetComponent<enemy_bullet_mover>();
         muzzle.SetActive(true);
-        enemy_controller_script.target = new Vector3(_position.x + UnityEngine.Random.Range(-0.5f, 0.5f), _position.y + UnityEngine.Random.Range(-0.5f, 0.5f), _position.z + UnityEngine.Random.Range(-0.5f, 0.5f));
+        bullet_mover.target = new Vector3(_position.x + UnityEngine.Random.Range(-0.5f, 0.5f), _position.y + UnityEngine.Random.Range(-0.5f, 0.5f), _position.z + UnityEngine.Random.Range(-0.5f, 0.5f));
         gun_rotate.enabled = true;
         yield return new WaitForSeconds(fireRate);
         // eulerAngles.y is reported from 0 to 360; it is read as -180 to 180, so a yaw of 330 is -30.
