@@ -112,7 +112,7 @@ public class TurretController : HealthManager
             // away gives z = 10.
             laser.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, hit.distance * 2));
             // The hit object needs both the Player tag and to be the cached player object.
-            if ((hit.collider.gameObject.tag == "Player") && (hit.collider.gameObject == player.gameObject) && can_shoot)
+            if ((hit.collider.gameObject.tag == "Player") && (hit.collider.gameObject == player) && can_shoot)
             {
                 StartCoroutine("Shoot", hit.point);
             }

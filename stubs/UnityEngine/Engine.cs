@@ -46,7 +46,6 @@ public class GameObject : Object
     public bool activeSelf = true;
     public string name, tag = "Untagged";
     public Transform transform;
-    public GameObject gameObject => this;
 
     public GameObject(string name)
     {
