@@ -24,7 +24,7 @@ public class TurretController : HealthManager
     bool chasing = false;
     private bool first = true;
     public GameObject[] Hit_Effect;
-    private MeshRenderer[] SKR;
+    private MeshRenderer[] hit_effect_renderers;
     // Use this for initialization
     void Start()
     {
@@ -34,14 +34,14 @@ public class TurretController : HealthManager
         gun_rotate.enabled = false;
         anim.speed = 1;
 
-        SKR = new MeshRenderer[Hit_Effect.Length];
+        hit_effect_renderers = new MeshRenderer[Hit_Effect.Length];
         for (int i = 0; i < Hit_Effect.Length; i++)
         {
-            SKR[i] = Hit_Effect[i].GetComponent<MeshRenderer>();
+            hit_effect_renderers[i] = Hit_Effect[i].GetComponent<MeshRenderer>();
             // Reading .material gives each renderer its own material copy, which starts dark until
             // hit.
-            SKR[i].material.shader = Shader.Find("Character/Ghost Shader");
-            SKR[i].material.SetFloat("_Brightness", 0.0f);
+            hit_effect_renderers[i].material.shader = Shader.Find("Character/Ghost Shader");
+            hit_effect_renderers[i].material.SetFloat("_Brightness", 0.0f);
         }
    
     }
@@ -131,7 +131,7 @@ public class TurretController : HealthManager
         // The int cast drops the fraction, so 12.9 damage removes 12. Death needs health below
         // zero, so a fresh turret takes 251.
         health = health - (int)_damage;
-        foreach (MeshRenderer target in SKR)
+        foreach (MeshRenderer target in hit_effect_renderers)
         {
             // Hits flash at 1.5 brightness, and each hit starts its own reset 0.5 seconds later.
             target.material.SetFloat("_Brightness", 1.5f);
@@ -148,7 +148,7 @@ public class TurretController : HealthManager
     public IEnumerator Disable_Hit_Effect()
     {
         yield return new WaitForSeconds(0.5f);
-        foreach (MeshRenderer target in SKR)
+        foreach (MeshRenderer target in hit_effect_renderers)
         {
             target.material.SetFloat("_Brightness", 0.0f);
         }
